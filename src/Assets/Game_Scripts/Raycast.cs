@@ -146,7 +146,7 @@ public class Raycast : MonoBehaviour
                             card.SetCardOwner(player);
                             player.ownedCards.Add(card);
                             card.Flip(true);
-                            AIDealer.Instance.DealSingleCard(card.gameObject, player.transform.position + AIDealer.Instance.currentCardOffset);
+                            AIDealer.Instance.DealSingleCard(card.gameObject, player.transform.position + (Vector3)AIDealer.Instance.currentCardOffset);
                             card.ModifySortingIndex(false);
                         }
                     }
@@ -182,7 +182,7 @@ public class Raycast : MonoBehaviour
                         }
                         else
                         {
-                            AIDealer.Instance.DealSingleCard(card.gameObject, card.GetCardOwner().transform.position + AIDealer.Instance.currentCardOffset);
+                            AIDealer.Instance.DealSingleCard(card.gameObject, card.GetCardOwner().transform.position + (Vector3)AIDealer.Instance.currentCardOffset);
                             Debug.Log("Nuh uh");
                         }
                     }
