@@ -45,6 +45,7 @@ public class TarotCards : MonoBehaviour
         }
 
         CardShuffler.Instance.Shuffle(cardTransforms);
+        cardTransforms.Sort((a, b) => a.GetComponent<Card>().GetSortingGroup().sortingOrder.CompareTo(b.GetComponent<Card>().GetSortingGroup().sortingOrder));
 
         UpdateUpperCard();
     }
@@ -62,8 +63,8 @@ public class TarotCards : MonoBehaviour
         {
             for (; i < cardValues.Length; i++)
             {
-                int valueIndex = Random.Range(0, cardSuits.Length);
-                int suitIndex = Random.Range(0, cardValues.Length);
+                int valueIndex = Random.Range(0, cardValues.Length);
+                int suitIndex = Random.Range(0, cardSuits.Length);
 
                 if (!cardNames.Contains(cardValues[valueIndex] + " of " + cardSuits[suitIndex]))
                 {

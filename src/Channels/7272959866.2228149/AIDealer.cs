@@ -66,13 +66,14 @@ public class AIDealer : MonoBehaviour
         {
             for (int j = 0; j < chipPerPlayer; j++)
             {
-                chip.GetSortingGroup().sortingOrder = ChipManager.Instance.GetCurrentChipSortingIndex();
                 chip = TarotChips.Instance.UpdateUpperChip();
+                chip.GetSortingGroup().sortingOrder = ChipManager.Instance.GetCurrentChipSortingIndex();
                 chip.owner = spawnPlayer.ReturnPlayerByIndex(i);
                 StartCoroutine(DealChipCoroutine(chip.gameObject, spawnPlayer.GetPlayerPosList()[i] + (Vector3)chipOffset));
                 spawnPlayer.ReturnPlayerByIndex(i).ownedChips.Add(chip);
                 chipOffset += chipOffsetSide;
             }
+            spawnPlayer.ReturnPlayerByIndex(i).UpdatePoints();
             chipOffset = originalChipOffset;
         }
     }

@@ -37,11 +37,12 @@ public class LobbyManager : MonoBehaviour
 
     private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
+        SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
+        spawnPlayer = FindObjectOfType<SpawnPlayer>();
         if (isReading)
         {
             return;
         }
-        spawnPlayer = FindObjectOfType<SpawnPlayer>();
         for (int i = 0; i < playerCount; i++)
         {
             spawnPlayer.SpawnPlayerFunction(PlayerCreation.Instance.playerNames[i]
@@ -51,6 +52,10 @@ public class LobbyManager : MonoBehaviour
 
     private void Update()
     {
+        if (loading)
+        {
+            loadingTime += Time.deltaTime;
+        }
         if (loading && loadingTime > 0)
         {
             spawnPlayer.loadingScreen.Play("LoadingScreen");

@@ -22,7 +22,7 @@ public class PlayerCountSelector : MonoBehaviour
 
     private void OnEnable()
     {
-        lobbyManager = FindObjectOfType<LobbyManager>();
+        lobbyManager = LobbyManager.Instance;
         OnePlayerButton.onClick.AddListener(() =>
         {
             playerCount = 1;
@@ -62,7 +62,7 @@ public class PlayerCountSelector : MonoBehaviour
 
     private void MakeLobbyOfPlayers(int playerCount,bool isReading)
     {
-        lobbyManager = FindObjectOfType<LobbyManager>();
+        lobbyManager = LobbyManager.Instance;
         lobbyManager.CreateLobby(playerCount,isReading);
     }
 

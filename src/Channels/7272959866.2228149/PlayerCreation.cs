@@ -63,6 +63,8 @@ public class PlayerCreation : MonoBehaviour
         if (inputString != null)
         {
             playerNames.Add(inputString);
+            playerIcons.Add(image.texture);
+            image.texture = defaultIcon;
             NextPlayer();
             inputField.text = null;
         }
