@@ -98,7 +98,7 @@ public class TableTests : IDisposable
     public void DeckIsNamedAndShuffledAndDealtFromTheTop()
     {
         Game("Ann", "Bob");
-        Assert.Equal(36, Cards.Select(card => Program.Get<TextMeshPro>(card, "cardNameText").text).Distinct().Count());
+        Assert.Equal(91, Cards.Select(card => Program.Get<TextMeshPro>(card, "cardNameText").text).Distinct().Count());
         Card start = At(0f, 1f);
         Assert.True(start.startCard);
         Assert.All(Cards.Where(card => card != start && card.GetCardOwner() == null), card => Assert.True(Order(card) < Order(start)));
@@ -137,12 +137,13 @@ public class TableTests : IDisposable
         Assert.Same(Players[0], TurnScript.Instance.playersTurn);
         Assert.True(Program.Get<GameObject>(Players[0], "turnImage").activeSelf);
         Assert.All(Players[0].ownedCards, card => Assert.Equal(("RotateToBack", 16000), (State(card), Order(card))));
-        Play("wait 1", "button Pass");
+        Play("down -4.9 3", "up", "down -4.9 3", "up", "wait 1", "button Pass");
         Assert.Same(Players[1], TurnScript.Instance.playersTurn);
         Assert.False(Program.Get<GameObject>(Players[0], "turnImage").activeSelf);
         Assert.All(Players[0].ownedCards, card => Assert.True(State(card) == "RotateToFront" && Order(card) < 16000));
         Play("wait 1", "button Pass");
         Assert.Same(Players[0], TurnScript.Instance.playersTurn);
+        Assert.All(Players[0].ownedCards, card => Assert.Equal("RotateToBack", State(card)));
     }
 
     [Fact]
@@ -191,6 +192,9 @@ public class TableTests : IDisposable
         Card second = At(-5.7f, 3f);
         Play("button Pass", "down -4.8 3", "move 0 -5", "up", "wait 1");
         Assert.Equal(((0f, 1f), null), (Position(first), first.GetCardOwner()));
+        Card bobs = At(6.8f, 3f);
+        Play("down 7.2 3", "up", "wait 1");
+        Assert.Equal(((6.8f, 3f), Players[1], 4), (Position(bobs), bobs.GetCardOwner(), ann.ownedCards.Count));
         Assert.Contains("Nuh uh", Play("down -5.3 3", "move 0 -5", "up", "wait 1"));
         Assert.Equal(((-8.25f, 3f), ann), (Position(second), second.GetCardOwner()));
         Card top = Cards.Where(card => Position(card) == (0f, -1f)).MaxBy(Order);
@@ -211,6 +215,8 @@ public class TableTests : IDisposable
         Play("down -7 2", "move 0 -5", "up");
         Assert.Equal(5, ann.ownedChips.Count);
         Assert.Equal("Points: 25", Program.Get<TextMeshPro>(ann, "playerPointsText").text);
+        Play("down 1.9 1", "move -7 2", "up");
+        Assert.Equal(("Points: 30", "Points: 20"), (Program.Get<TextMeshPro>(ann, "playerPointsText").text, Program.Get<TextMeshPro>(Players[1], "playerPointsText").text));
     }
 
     [Fact]

@@ -181,7 +181,7 @@ public static class Program
         Set(cardScript, "cardNameText", Make("Name", card).AddComponent<TextMeshPro>());
         cardScript.renderers = new[] { Make("Front", card).AddComponent<SpriteRenderer>(), Make("Back", card).AddComponent<SpriteRenderer>() };
         TarotCards tarotCards = Make("TarotCards").AddComponent<TarotCards>();
-        tarotCards.deckNumber = 36;
+        tarotCards.deckNumber = 91;
         Set(tarotCards, "cardSpawnPosTransform", Make("Deck", null, new Vector3(0f, -1f, 0f)).transform);
         Set(tarotCards, "cardPrefab", card.transform);
         Set(tarotCards, "cardSuits", new[] { "Wands", "Cups", "Swords", "Pentacles" });

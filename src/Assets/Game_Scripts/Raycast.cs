@@ -141,7 +141,7 @@ public class Raycast : MonoBehaviour
                     Card card;
                     if(selectedObject.TryGetComponent<Card>(out card))
                     {
-                        if (player.ownedCards.Count < AIDealer.Instance.cardPerPlayer && !player.ownedCards.Contains(card))
+                        if (player.ownedCards.Count < AIDealer.Instance.cardPerPlayer && !player.ownedCards.Contains(card) && CheckPermissionCard(card))
                         {
                             card.SetCardOwner(player);
                             player.ownedCards.Add(card);
@@ -158,6 +158,11 @@ public class Raycast : MonoBehaviour
                             player = TurnScript.Instance.playersTurn;
                             if (!player.ownedChips.Contains(chip))
                             {
+                                if (chip.owner != null)
+                                {
+                                    chip.owner.ownedChips.Remove(chip);
+                                    chip.owner.UpdatePoints();
+                                }
                                 chip.owner = player;
                                 player.ownedChips.Add(chip);
                                 player.UpdatePoints();

@@ -61,10 +61,10 @@ public class TarotCards : MonoBehaviour
     {
         for (int i = 0; i < cardSuits.Length; i++)
         {
-            for (; i < cardValues.Length; i++)
+            for (int j = 0; j < cardValues.Length; j++)
             {
-                int valueIndex = Random.Range(0, cardValues.Length);
-                int suitIndex = Random.Range(0, cardSuits.Length);
+                int valueIndex = j;
+                int suitIndex = i;
 
                 if (!cardNames.Contains(cardValues[valueIndex] + " of " + cardSuits[suitIndex]))
                 {

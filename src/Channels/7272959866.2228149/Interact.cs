@@ -67,6 +67,7 @@ public class Interact : MonoBehaviour
     public void JustFlipBack()
     {
         ResetCardStats();
+        isOnBack = true;
         animator.Play(ROTATE_TO_FRONT);
     }
     public void Flip2()
