@@ -7,7 +7,7 @@ public class Interact : MonoBehaviour
     private const string ROTATE_TO_BACK = "RotateToBack";
 
     private int clickCount;
-    private int clickCount2;
+    private int rightClickCount;
 
     [SerializeField]
     private Animator animator;
@@ -70,7 +70,7 @@ public class Interact : MonoBehaviour
         isOnBack = true;
         animator.Play(ROTATE_TO_FRONT);
     }
-    public void Flip2()
+    public void UpRight()
     {
         if (!canInteract)
         {
@@ -78,15 +78,15 @@ public class Interact : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(1))
         {
-            clickCount2++;
-            if (clickCount2 == 2)
+            rightClickCount++;
+            if (rightClickCount == 2)
             {
                 UpRightPos();
             }
         }
     }
 
-    public void Rotate1()
+    public void RotateSlowly()
     {
         if (!canInteract)
         {
@@ -154,12 +154,12 @@ public class Interact : MonoBehaviour
                 amountToWaitUntilRefresh = amountToWaitUntilRefreshMax;
             }
         }
-        if (clickCount2 > 0)
+        if (rightClickCount > 0)
         {
             amountToWaitUntilRefresh -= Time.deltaTime;
             if (amountToWaitUntilRefresh < 0)
             {
-                clickCount2 = 0;
+                rightClickCount = 0;
                 amountToWaitUntilRefresh = amountToWaitUntilRefreshMax;
             }  
         }
@@ -188,6 +188,6 @@ public class Interact : MonoBehaviour
         {
             transform.rotation = new Quaternion(0f, 180f, 0f, 0f);
         }
-        clickCount2 = 0;
+        rightClickCount = 0;
     }
 }

@@ -81,16 +81,16 @@ public class Raycast : MonoBehaviour
             if (LobbyManager.Instance.isReading)
             {
                 interact.Flip();
-                interact.Flip2();
-                interact.Rotate1();
+                interact.UpRight();
+                interact.RotateSlowly();
                 interact.Rotate90();
             }
             else
             if(CheckPermissionCard(card))
             {
                 interact.Flip();
-                interact.Flip2();
-                interact.Rotate1();
+                interact.UpRight();
+                interact.RotateSlowly();
                 interact.Rotate90();
             }
             
