@@ -102,7 +102,7 @@ public class PlayerCreation : MonoBehaviour
         {
             Debug.Log(filePaths[i]);
         }
-        WWW WWW = new WWW(filePaths[0]);
-        image.texture = WWW.texture;
+        WWW www = new WWW(filePaths[0]);
+        image.texture = www.texture;
     }
 }
