@@ -59,13 +59,10 @@ public class TarotCards : MonoBehaviour
 
     List<string> GenerateCardNames()
     {
-        for (int i = 0; i < cardSuits.Length; i++)
+        for (int suitIndex = 0; suitIndex < cardSuits.Length; suitIndex++)
         {
-            for (int j = 0; j < cardValues.Length; j++)
+            for (int valueIndex = 0; valueIndex < cardValues.Length; valueIndex++)
             {
-                int valueIndex = j;
-                int suitIndex = i;
-
                 if (!cardNames.Contains(cardValues[valueIndex] + " of " + cardSuits[suitIndex]))
                 {
                     cardNames.Add(cardValues[valueIndex] + " of " + cardSuits[suitIndex]);
