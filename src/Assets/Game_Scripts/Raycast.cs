@@ -73,9 +73,6 @@ public class Raycast : MonoBehaviour
             Card card;
             selectedObject.TryGetComponent<Card>(out card);
 
-            Chip chip;
-            selectedObject.TryGetComponent<Chip>(out chip);
-
             Interact interact = selectedObject.GetComponent<Interact>();
 
             if (LobbyManager.Instance.isReading)
