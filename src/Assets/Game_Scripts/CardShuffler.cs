@@ -12,11 +12,11 @@ public class CardShuffler : MonoBehaviour
 
     public void Shuffle(List<Transform> cards)
     {
-        foreach (Transform cardPosition in cards)
+        foreach (Transform cardTransform in cards)
         {
-            var thisCard = cardPosition.GetComponent<Card>();
+            var thisCard = cardTransform.GetComponent<Card>();
             int thisIndex = thisCard.GetSortingGroup().sortingOrder;
-            var thisPosition = cardPosition.position;
+            var thisPosition = cardTransform.position;
             var thatCard = TarotCards.Instance.GetRandomCard();
             thisCard.GetSortingGroup().sortingOrder = thatCard.GetSortingGroup().sortingOrder;
             thisCard.transform.position = new Vector3(thatCard.transform.position.x, thatCard.transform.position.y, thatCard.GetSortingGroup().sortingOrder);

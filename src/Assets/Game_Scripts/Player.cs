@@ -53,12 +53,12 @@ public class Player : MonoBehaviour
 
     public void UpdatePoints()
     {
-        int ownedCardsPoints = 0;
+        int ownedChipsPoints = 0;
         foreach(Chip chip in ownedChips)
         {
-            ownedCardsPoints += chip.point;
+            ownedChipsPoints += chip.point;
         }
-        playerPointsText.text = $"Points: {ownedCardsPoints}";
+        playerPointsText.text = $"Points: {ownedChipsPoints}";
     }
 
     private void ModifySortingOrders(bool boolean)
